@@ -1,0 +1,9 @@
+namespace SydaTia.Game
+{
+    public enum EventID
+    {
+        OnSlotUpgraded,
+        OnGuideSlotEmpty,
+        OnFarmLoadFailed,
+    }
+}

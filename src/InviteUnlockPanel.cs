@@ -1,0 +1,9 @@
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// Unlock panel of Invitation slots; it unlocks as SlotUnlockPanel does.
+    /// </summary>
+    public class InviteUnlockPanel : SlotUnlockPanel
+    {
+    }
+}
