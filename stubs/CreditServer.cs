@@ -28,7 +28,9 @@ namespace Qarth
 
         public override void InitWithEmptyData()
         {
+            // Saved at once, so the id is made once for this machine.
             userId = Guid.NewGuid().ToString("N");
+            DataClassHandler<CreditLocalData>.Save();
         }
 
         public override void OnDataLoadFinish()

@@ -49,6 +49,17 @@ namespace SydaTia.Game.Tests
             return Data.farmData.GetSlotData(slotId).item;
         }
 
+        /// <summary>
+        /// Plants slot 0 by a click, then moves its plant time back by the given seconds.
+        /// </summary>
+        private PlantSlot PlantAndAge(PlantContainer field, int seconds)
+        {
+            PlantSlot t_Slot = field.dictAllSlots[0];
+            Click(t_Slot);
+            ItemOf(0).lastPlantTime = (long.Parse(ItemOf(0).lastPlantTime) - seconds).ToString();
+            return t_Slot;
+        }
+
         [Fact]
         public void Start_AppLoaderOpensTheFieldAndRemovesItself()
         {
@@ -153,9 +164,7 @@ namespace SydaTia.Game.Tests
         public void RipeCrop_ShowsItsProfit_AndHarvestEmptiesTheSlot()
         {
             PlantContainer t_Field = OpenField();
-            PlantSlot t_Slot = t_Field.dictAllSlots[0];
-            Click(t_Slot);
-            ItemOf(0).lastPlantTime = (long.Parse(ItemOf(0).lastPlantTime) - 200).ToString();
+            PlantSlot t_Slot = PlantAndAge(t_Field, 200);
             t_Field.RefreshSlots();
 
             Assert.Null(Find<WorldUI_Timer>(t_Slot));
@@ -173,9 +182,7 @@ namespace SydaTia.Game.Tests
         public void Timer_AtZero_RedrawsTheSlotWithACoin()
         {
             PlantContainer t_Field = OpenField();
-            PlantSlot t_Slot = t_Field.dictAllSlots[0];
-            Click(t_Slot);
-            ItemOf(0).lastPlantTime = (long.Parse(ItemOf(0).lastPlantTime) - 198).ToString();
+            PlantSlot t_Slot = PlantAndAge(t_Field, 198);
             t_Field.RefreshSlotState(0);
             Assert.Equal("00:01", Find<Text>(Find<WorldUI_Timer>(t_Slot)).text);
 
