@@ -100,7 +100,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            GameObject t_Obj = obj as GameObject ?? ((Component)obj).gameObject;
+            // The scripts only destroy whole objects.
+            GameObject t_Obj = (GameObject)obj;
             t_Obj.transform.SetParent(null);
             Engine.DestroyTree(t_Obj);
         }
@@ -206,6 +207,11 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() where T : class
         {
+            // As in Unity, only active objects are searched.
+            if (!activeSelf)
+            {
+                return null;
+            }
             T t_Found = GetComponent<T>();
             foreach (Transform t_Child in transform.children)
             {
