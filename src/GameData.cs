@@ -59,7 +59,12 @@ namespace SydaTia.Game
 
         public void ResetData()
         {
+            strGameToken = "5000";
+            playedDays = 0;
+            maxLevel = 1;
+            lastPlayTimeString = "0";
             InitWithEmptyData();
+            OnDataLoadFinish();
         }
 
         /// <summary>

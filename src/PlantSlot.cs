@@ -170,9 +170,8 @@ namespace SydaTia.Game
             TSingleton<CreditServerMgr>.S.GetServerTime(() => 
             {
                 m_Container.PopEmptySlot(this, m_SlotData.type);
-                // The plant time is the local UTC seconds stamp, while remaining time is measured
-                // against the server timestamp.
-                m_SlotData.SetItem(id, CustomExtensions.GetTimeStampUniSec());
+                // The plant time is the server timestamp, the clock remaining time is measured against.
+                m_SlotData.SetItem(id, TSingleton<CreditServerMgr>.S.ServerTimestamp);
                 DataClassHandler<GameData>.data.farmData.AddPlantCount(id);
 
                 SetSlot(true);

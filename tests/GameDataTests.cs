@@ -104,6 +104,12 @@ namespace SydaTia.Game.Tests
             Assert.Equal("123456789012345678901234572890", Data.GetGameTokenCount().ToString());
             Assert.Equal(3, (int)Data.maxLevel);
             Assert.Equal("200", Data.lastPlayTimeString);
+
+            Data.ResetData();
+            Assert.Equal("5000", Data.GetGameTokenCount().ToString());
+            Assert.Equal(1, (int)Data.maxLevel);
+            Assert.Equal("0", Data.lastPlayTimeString);
+            Assert.Equal(TDPlantSlotTable.count, Data.farmData.lstSlotDatas.Count);
         }
 
         [Fact]
