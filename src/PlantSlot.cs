@@ -63,7 +63,7 @@ namespace SydaTia.Game
             {
                 case PlantSlotTypeEnum.Locked:
                     m_Lock.gameObject.SetActive(true);
-                    m_Lock.SetState(m_SlotData.GetUnlockType() == PlantSlotUnlockTypeEnum.Invitation ? true : false);
+                    m_Lock.SetState(m_SlotData.GetUnlockType() == PlantSlotUnlockTypeEnum.Invitation);
                     m_Empty.gameObject.SetActive(false);
                     m_ItemPlanted.gameObject.SetActive(false);
                     break;
