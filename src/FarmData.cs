@@ -44,11 +44,11 @@ namespace SydaTia.Game
                 TDPlantSlot conf = TDPlantSlotTable.dataList[i];
                 if (!GetSlotMap().ContainsKey(conf.id))
                 {
-                    PlantSlotData t_conf = new PlantSlotData();
-                    t_conf.SetDirtyRecorder(this.m_Recorder);
-                    t_conf.BindConf(conf);
-                    GetSlotMap().Add(t_conf.id, t_conf);
-                    lstSlotDatas.Add(t_conf);
+                    PlantSlotData t_data = new PlantSlotData();
+                    t_data.SetDirtyRecorder(this.m_Recorder);
+                    t_data.BindConf(conf);
+                    GetSlotMap().Add(t_data.id, t_data);
+                    lstSlotDatas.Add(t_data);
                 }
                 else
                 {
@@ -65,11 +65,11 @@ namespace SydaTia.Game
                 TDPlantItem conf = TDPlantItemTable.dataList[i];
                 if (!GetStatisticMap().ContainsKey(conf.id))
                 {
-                    PlantStatisticData t_conf = new PlantStatisticData();
-                    t_conf.SetDirtyRecorder(this.m_Recorder);
-                    t_conf.BindConf(conf);
-                    GetStatisticMap().Add(conf.id, t_conf);
-                    lstStatisticDatas.Add(t_conf);
+                    PlantStatisticData t_data = new PlantStatisticData();
+                    t_data.SetDirtyRecorder(this.m_Recorder);
+                    t_data.BindConf(conf);
+                    GetStatisticMap().Add(conf.id, t_data);
+                    lstStatisticDatas.Add(t_data);
                 }
                 else
                 {
