@@ -21,7 +21,7 @@ namespace SydaTia.Game
         public EInt upgradeCount;
 
         /// <summary>
-        /// Null means the slot is empty; SetItem and CleanItem are the only setters shown.
+        /// Null means the slot is empty; SetItem and CleanItem are its only setters.
         /// </summary>
         public PlantItemData item;
         private TDPlantSlot m_Conf;
